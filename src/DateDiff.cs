@@ -99,6 +99,12 @@ namespace EPdate
 			}
 		}
 		#region Class constructors
+		static DateDiff()
+		{
+			initPropertyNames();
+			initMethodEventNames();
+			InitUIRes();
+		}
 		public DateDiff()
 		{
 			Init();

@@ -28,8 +28,8 @@ namespace EPdate
 		private int nParentID = 0;
 		private const ushort CatID = 73;
 
-		private static string TYPENAME;
-		private static string sDesc;
+		private static string TYPENAME = "DateMath";
+		private static string sDesc = "Date/Time Math";
 		System.Drawing.Image instImg = null;
 		private int nID = 0;
 		/// <summary>
@@ -49,7 +49,7 @@ namespace EPdate
 		private static clsUIMessages objUIMethod;
 		private static clsUIMessages objUIMethodDesc;
 
-		private static System.Drawing.Image DefImg;
+		private static System.Drawing.Image DefImg = (System.Drawing.Image)new System.Resources.ResourceManager(typeof(FRMRES)).GetObject("picDateMath.Image");
 		/// <summary>
 		/// Static initializers run in text order. eventCount is declared before EventNames and
 		/// EventDescs, so both arrays are created with length 0.
@@ -80,6 +80,12 @@ namespace EPdate
 			}
 		}
 
+		static DateMath()
+		{
+			initPropertyNames();
+			initMethodEventNames();
+			InitUIRes();
+		}
 		public DateMath()
 		{
 			Init();

@@ -205,4 +205,75 @@ public class PerformerTests
 			Assert.NotNull(((PictureBox)f.Controls["picDateDiff"]).Image);
 		}
 	}
+
+	public static TheoryData<object, string, string, string[]> Performers = new TheoryData<object, string, string, string[]>
+	{
+		{ new DateMath(), "DateMath", "Date/Time Math", new[] { "Name", "Date", "AddValue", "AddType", "Result", "DataBind" } },
+		{ new DateDiff(), "DateDifference", "Date/Time Difference", new[] { "Name", "DateStart", "DateEnd", "DiffType", "Result", "BindStart", "BindEnd", "TimeDiff", "ShowMilliseonds", "Days", "Hours", "Minutes", "Seconds", "Milliseconds" } },
+	};
+
+	[Theory]
+	[MemberData(nameof(Performers))]
+	public void PerformerShowsItsTextsAndIcon(object performer, string typeName, string description, string[] names)
+	{
+		IPerformer p = (IPerformer)performer;
+		IProperties props = (IProperties)performer;
+		Assert.Equal(typeName, p.StaticTypeName);
+		Assert.Equal(description, p.StaticDescription);
+		Assert.Equal("Date and Time", p.StaticCategory);
+		Assert.Equal(names, Enumerable.Range(0, props.Count).Select(props.GetPropertyName));
+		string[] descs = Enumerable.Range(0, props.Count).Select(props.GetPropertyDesc).ToArray();
+		Assert.Equal("The name", descs[0]);
+		Assert.DoesNotContain(descs, string.IsNullOrEmpty);
+		Assert.Equal(descs.Length, descs.Distinct().Count());
+
+		IUIText[] texts = ((IUIResource)performer).GetUITexts();
+		Assert.DoesNotContain(null, texts);
+		Assert.Equal(typeName, clsAppGlobals.objUIText.GetText((clsUIMessages)texts[0], 0));
+		Assert.Equal(names[2], clsAppGlobals.objUIText.GetText((clsUIMessages)texts[1], 2));
+		Assert.Equal(descs[2], clsAppGlobals.objUIText.GetText((clsUIMessages)texts[2], 2));
+		Assert.Equal("Set property", clsAppGlobals.objUIText.GetText((clsUIMessages)texts[5], 0));
+		Assert.Equal("Change the property of this object", clsAppGlobals.objUIText.GetText((clsUIMessages)texts[6], 0));
+
+		System.Drawing.Image shared = p.ImageIcon;
+		Assert.NotNull(shared);
+		p.ImageIcon = new System.Drawing.Bitmap(1, 1);
+		Assert.NotSame(shared, p.ImageIcon);
+		Assert.Same(shared, ((IPerformer)Activator.CreateInstance(performer.GetType())).ImageIcon);
+	}
+
+	static void SetThroughAction(IPerformer performer, int propertyID, object value)
+	{
+		clsMethod method = performer.getMethod(0);
+		Assert.Equal(2, method.ParamCount);
+		Assert.Same(performer, method.owner);
+		clsAction action = new clsAction();
+		action.methodParams = new clsProperty[2];
+		for(int i = 0; i < 2; i++)
+			action.methodParams[i] = (clsProperty)method.getParameterType(i).objProperty.Clone2();
+		clsPerformerProp target = new clsPerformerProp();
+		target.PropertyID = propertyID;
+		action.methodParams[0].setProperty(target);
+		action.methodParams[1].setProperty(value);
+		performer.DO(action, null, null);
+	}
+
+	[Fact]
+	public void SetPropertyActionChangesThePickedProperty()
+	{
+		DateMath m = new DateMath();
+		m.setProperty(1, null, Start);
+		m.setProperty(3, null, enumDateType.Day);
+		SetThroughAction(m, 2, 3);
+		Assert.Equal(Start.AddDays(3), m.getProperty(4, null));
+
+		DateDiff d = Diff(Start, Start.AddHours(3), enumDateType.Day);
+		SetThroughAction(d, 3, enumDateType.Hour);
+		Assert.Equal(3.0, d.getProperty(4, null));
+		SetThroughAction(d, 3, 7);
+		Assert.Equal(enumDateType.Hour, d.getProperty(3, null));
+		// A broken action is reported, not thrown.
+		d.DO(new clsAction(), null, null);
+	}
+
 }
