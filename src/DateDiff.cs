@@ -454,7 +454,7 @@ namespace EPdate
 
 			propDescs[ID_DateEnd] = new clsPropRunData1Desc(ID_DateEnd,false,System.DateTime.Now);
 
-			propDescs[ID_DiffType] = new PropDateTypeDesc(ID_DiffType,false,0);
+			propDescs[ID_DiffType] = new PropDateTypeDesc(ID_DiffType,false,(int)enumDateType.Year);
 
 			propDescs[ID_Result] = new EPControl.clsPropertyDesc(ID_Result,false,0);
 			propDescs[ID_Result].bRuntimeReadOnly = true;
@@ -789,7 +789,7 @@ namespace EPdate
 		#region IUIResource Members
 		private static void InitUIRes()
 		{
-			objUIType = new EPControl.clsUIMessages(2,74,TYPENAME,0,TYPENAME);
+			objUIType = new EPControl.clsUIMessages(2,CatID,TYPENAME,0,TYPENAME);
 			objUIType.SetDefault(0,TYPENAME);
 			objUIType.SetDefault(1,sDesc);
 

@@ -104,12 +104,12 @@ namespace EPdate
 			// IDM_SetProp (0) is both the method ID checked in DO and the index into objMethods.
 			// Parameter 0 selects one of this object's own properties, and parameter 1 carries the
 			// value.
-			objMethods[IDM_SetProp] = new clsMethodSetProp("Set property", "Change the property of this object", IDM_SetProp, ID_AddValue);
+			objMethods[IDM_SetProp] = new clsMethodSetProp("Set property", "Change the property of this object", IDM_SetProp, 2);
 			objMethods[IDM_SetProp].setParamDesc(0, "Property", "The property to change");
 
 			clsPropPerformerPropDesc objPropertyDesc = new clsPropPerformerPropDesc();
 			objPropertyDesc.bRestrictToOwner = true;
-			objPropertyDesc.nAttributes = 2;
+			objPropertyDesc.nAttributes = TypeAttributes.ReadWrite;
 			objPropertyDesc.bAllowInPlaceEdit = false;
 			objMethods[IDM_SetProp].setParameterType(0, objPropertyDesc);
 			
@@ -147,7 +147,7 @@ namespace EPdate
 		public void setDefault()
 		{
 			string sInst = InstanceName;
-			propDescs[0].objProperty.setProperty(sInst);
+			propDescs[ID_Name].objProperty.setProperty(sInst);
 		}
 
 		/// <summary>
@@ -295,7 +295,7 @@ namespace EPdate
 		#endregion Event methods
 
 		/// <summary>
-		/// Text slot ID_Name (0) holds the type name and slot ID_Date (1) holds the description.
+		/// Text slot 0 holds the type name and slot 1 holds the description.
 		/// These match the defaults set in InitUIRes. Each setter only stores the default text, so
 		/// it must run before InitUIRes to take effect.
 		/// </summary>
@@ -303,7 +303,7 @@ namespace EPdate
 		{
 			get
 			{
-				return clsAppGlobals.objUIText.GetText(objUIType, (ushort)ID_Name);
+				return clsAppGlobals.objUIText.GetText(objUIType, 0);
 			}
 			set
 			{
@@ -330,7 +330,7 @@ namespace EPdate
 		{
 			get
 			{
-				return clsAppGlobals.objUIText.GetText(objUIType, (ushort)ID_Date);
+				return clsAppGlobals.objUIText.GetText(objUIType, 1);
 			}
 			set
 			{
@@ -405,16 +405,16 @@ namespace EPdate
 		/// </summary>
 		void initPropertyTypes()
 		{
-			propDescs[0] = new clsPropertyDesc(ID_Name, false, "");
-			propDescs[0].bRuntimeReadOnly = true;
-			propDescs[0].nAttributes = 1;
+			propDescs[ID_Name] = new clsPropertyDesc(ID_Name, false, "");
+			propDescs[ID_Name].bRuntimeReadOnly = true;
+			propDescs[ID_Name].nAttributes = TypeAttributes.ReadOnly;
 			
-			propDescs[1] = new clsPropRunData1Desc(ID_Date, false, System.DateTime.Now);
+			propDescs[ID_Date] = new clsPropRunData1Desc(ID_Date, false, System.DateTime.Now);
 			propDescs[ID_AddValue] = new clsPropRunData1Desc(ID_AddValue, false, 0);
 			propDescs[ID_AddType] = new PropDateTypeDesc(ID_AddType, false, (int)enumDateType.Year);
-			propDescs[4] = new clsPropertyDesc(ID_Result, false, System.DateTime.Now);
-			propDescs[4].bRuntimeReadOnly = true;
-			propDescs[4].bReadOnly = true;
+			propDescs[ID_Result] = new clsPropertyDesc(ID_Result, false, System.DateTime.Now);
+			propDescs[ID_Result].bRuntimeReadOnly = true;
+			propDescs[ID_Result].bReadOnly = true;
 			propDescs[ID_DataBind] = new PropDataBindDesc(ID_DataBind, false, null);
 			clsProperty.AssignOwner(this);
 		}
@@ -613,8 +613,8 @@ namespace EPdate
 		private static void InitUIRes()
 		{
 			objUIType = new clsUIMessages(2, CatID, TYPENAME, (ushort)(0), TYPENAME);
-			objUIType.SetDefault((ushort)ID_Name, TYPENAME);
-			objUIType.SetDefault((ushort)ID_Date, sDesc);
+			objUIType.SetDefault(0, TYPENAME);
+			objUIType.SetDefault(1, sDesc);
 			objUIProperty = new clsUIMessages((ushort)PropertyCount, CatID, TYPENAME, 100, "Properties");
 			objUIPropertyDesc = new clsUIMessages((ushort)PropertyCount, CatID, TYPENAME, 300, "Property descriptions");
 			for(ushort i = 0; i < PropertyCount; i++)
