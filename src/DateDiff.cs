@@ -117,16 +117,15 @@ namespace EPdate
 		}
 		private static void initMethodEventNames()
 		{
-			short i = 0;
-			objMethods[i] = new EPControl.clsMethodSetProp("Set property","Change the property of this object",IDM_SetProp,2);
-			objMethods[i].setParamDesc(0,"Property","The property to change");
+			objMethods[IDM_SetProp] = new EPControl.clsMethodSetProp("Set property","Change the property of this object",IDM_SetProp,2);
+			objMethods[IDM_SetProp].setParamDesc(0,"Property","The property to change");
 			EPControl.clsPropPerformerPropDesc pd = new EPControl.clsPropPerformerPropDesc();
 			pd.bRestrictToOwner = true;
 			pd.nAttributes = TypeAttributes.ReadWrite;
 			pd.bAllowInPlaceEdit = false;
-			objMethods[i].setParameterType(0,pd);
-			objMethods[i].setParamDesc(1,"Value","The value to set the property to");
-			objMethods[i].setParameterType(1,new EPControl.clsPropertyDesc());		
+			objMethods[IDM_SetProp].setParameterType(0,pd);
+			objMethods[IDM_SetProp].setParamDesc(1,"Value","The value to set the property to");
+			objMethods[IDM_SetProp].setParameterType(1,new EPControl.clsPropertyDesc());		
 		}
 		#endregion
 
@@ -134,8 +133,7 @@ namespace EPdate
 
 		public static int EventIDtoIndex(int ID)
 		{
-			int nRet = -1;
-			return nRet;
+			return -1;
 		}
 		private void initEvents()
 		{
@@ -169,8 +167,7 @@ namespace EPdate
 		}
 		public void setDefault()
 		{
-			string s = this.InstanceName;
-			propDescs[ID_Name].objProperty.setProperty(s);
+			propDescs[ID_Name].objProperty.setProperty(this.InstanceName);
 		}
 		public void OnDeserialize()
 		{
@@ -239,7 +236,7 @@ namespace EPdate
 				}
 				// Localized text is pulled on every call, so a language change shows up without
 				// rebuilding the static method table.
-				objMethods[index].SetDescription(EPControl.clsAppGlobals.objUIText.GetText(objUIMethod,(ushort)(index)),EPControl.clsAppGlobals.objUIText.GetText(objUIMethodDesc,(ushort)(index)));
+				objMethods[index].SetDescription(EPControl.clsAppGlobals.objUIText.GetText(objUIMethod,(ushort)index),EPControl.clsAppGlobals.objUIText.GetText(objUIMethodDesc,(ushort)index));
 				return objMethods[index];
 			}
 			return null;
@@ -321,7 +318,7 @@ namespace EPdate
 		{
 			get
 			{
-				return EPControl.clsAppGlobals.objUIText.GetText(objUIType,(ushort)0);
+				return EPControl.clsAppGlobals.objUIText.GetText(objUIType,0);
 			}
 			set
 			{
@@ -334,7 +331,7 @@ namespace EPdate
 			{
 				// Category text index 6 comes from the shared control-type table, not from this
 				// type's own messages.
-				return EPControl.clsAppGlobals.objUIText.GetText(EPControl.ep.objCtrlTypes,(ushort)6);
+				return EPControl.clsAppGlobals.objUIText.GetText(EPControl.ep.objCtrlTypes,6);
 			}
 		}
 		public string StaticParentCategory
@@ -348,7 +345,7 @@ namespace EPdate
 		{
 			get
 			{
-				return EPControl.clsAppGlobals.objUIText.GetText(objUIType,(ushort)1);
+				return EPControl.clsAppGlobals.objUIText.GetText(objUIType,1);
 			}
 			set
 			{
@@ -468,7 +465,7 @@ namespace EPdate
 			propDescs[ID_TimeDiff].bReadOnly = true;
 			propDescs[ID_TimeDiff].bRuntimeReadOnly = true;
 
-			propDescs[ID_ShowMM] = new EPControl.clsPropBoolDesc(ID_ShowMM,false,(true));
+			propDescs[ID_ShowMM] = new EPControl.clsPropBoolDesc(ID_ShowMM,false,true);
 
 			propDescs[ID_Days] = new EPControl.clsPropertyDesc(ID_Days,false,0);
 			propDescs[ID_Days].bRuntimeReadOnly = true;
@@ -781,7 +778,6 @@ namespace EPdate
 			Init();
 			EPControl.clsPerformerSerializer ds = new EPControl.clsPerformerSerializer(this);
 			ds.Load(info,context);
-			System.Int16 version = ds.VERSION;
 		}
 
 		#endregion
@@ -795,8 +791,8 @@ namespace EPdate
 
 			// Message blocks for this category are offset at 100, 300, 600, 800, 1000 and 1200.
 			// Each block's count must match its array length.
-			objUIProperty = new EPControl.clsUIMessages(EPControl.Helper.I16(PropertyCount),EPControl.Helper.I16(CatID),TYPENAME,100,"Properties");
-			objUIPropertyDesc = new EPControl.clsUIMessages(EPControl.Helper.I16(PropertyCount),EPControl.Helper.I16(CatID),TYPENAME,300,"Property descriptions");
+			objUIProperty = new EPControl.clsUIMessages(PropertyCount,CatID,TYPENAME,100,"Properties");
+			objUIPropertyDesc = new EPControl.clsUIMessages(PropertyCount,CatID,TYPENAME,300,"Property descriptions");
 			ushort i = 0;
 			for(;i < PROPNames.Length;i++)
 			{
@@ -804,8 +800,8 @@ namespace EPdate
 				objUIPropertyDesc.SetDefault(i,PROPDescs[i]);
 			}
 
-			objUIEvent = new EPControl.clsUIMessages(Helper.I16(eventCount),Helper.I16(CatID),TYPENAME,600,"Events");
-			objUIEventDesc = new EPControl.clsUIMessages(Helper.I16(eventCount),Helper.I16(CatID),TYPENAME,800,"Event descriptions");
+			objUIEvent = new EPControl.clsUIMessages(eventCount,CatID,TYPENAME,600,"Events");
+			objUIEventDesc = new EPControl.clsUIMessages(eventCount,CatID,TYPENAME,800,"Event descriptions");
 			i = 0;
 			// eventCount is 0, so this loop never runs, and EventNames and EventDescs stay empty.
 			for(;i < eventCount;i++)
@@ -814,8 +810,8 @@ namespace EPdate
 				objUIEventDesc.SetDefault(i,EventDescs[i]);
 			}
 
-			objUIMethod = new EPControl.clsUIMessages(Helper.I16(MethodCount),Helper.I16(CatID),TYPENAME,1000,"Method");
-			objUIMethodDesc = new EPControl.clsUIMessages(Helper.I16(MethodCount),Helper.I16(CatID),TYPENAME,1200,"Method descriptions");
+			objUIMethod = new EPControl.clsUIMessages(MethodCount,CatID,TYPENAME,1000,"Method");
+			objUIMethodDesc = new EPControl.clsUIMessages(MethodCount,CatID,TYPENAME,1200,"Method descriptions");
 			i = 0;
 			for(;i < MethodCount;i++)
 			{

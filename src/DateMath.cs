@@ -121,8 +121,7 @@ namespace EPdate
 		/// </summary>
 		public static int EventIDtoIndex(int ID)
 		{
-			int index = -1;
-			return index;
+			return -1;
 		}
 
 		private void initEvents()
@@ -146,8 +145,7 @@ namespace EPdate
 		}
 		public void setDefault()
 		{
-			string sInst = InstanceName;
-			propDescs[ID_Name].objProperty.setProperty(sInst);
+			propDescs[ID_Name].objProperty.setProperty(InstanceName);
 		}
 
 		/// <summary>
@@ -232,8 +230,7 @@ namespace EPdate
 		{
 			try
 			{
-				int nM = objAction.nMethodID;
-				if(nM ==IDM_SetProp)
+				if(objAction.nMethodID == IDM_SetProp)
 				{
 					clsPropPerformerProp objPropDesc = objAction.methodParams[0] as clsPropPerformerProp;
 					clsPerformerProp objProp = objAction.methodParams[0].getValue() as clsPerformerProp;
@@ -315,7 +312,7 @@ namespace EPdate
 		{
 			get
 			{
-				return clsAppGlobals.objUIText.GetText(ep.objCtrlTypes, (ushort)6);
+				return clsAppGlobals.objUIText.GetText(ep.objCtrlTypes, 6);
 			}
 		}
 		public string StaticParentCategory
@@ -612,26 +609,26 @@ namespace EPdate
 		/// </summary>
 		private static void InitUIRes()
 		{
-			objUIType = new clsUIMessages(2, CatID, TYPENAME, (ushort)(0), TYPENAME);
+			objUIType = new clsUIMessages(2, CatID, TYPENAME, 0, TYPENAME);
 			objUIType.SetDefault(0, TYPENAME);
 			objUIType.SetDefault(1, sDesc);
-			objUIProperty = new clsUIMessages((ushort)PropertyCount, CatID, TYPENAME, 100, "Properties");
-			objUIPropertyDesc = new clsUIMessages((ushort)PropertyCount, CatID, TYPENAME, 300, "Property descriptions");
+			objUIProperty = new clsUIMessages(PropertyCount, CatID, TYPENAME, 100, "Properties");
+			objUIPropertyDesc = new clsUIMessages(PropertyCount, CatID, TYPENAME, 300, "Property descriptions");
 			for(ushort i = 0; i < PropertyCount; i++)
 			{
 				objUIProperty.SetDefault(i, PROPNames[i]);
 				objUIPropertyDesc.SetDefault(i, PROPDescs[i]);
 			}
-			objUIEvent = new clsUIMessages((ushort)eventCount, CatID, TYPENAME, (ushort)(600), "Events");
-			objUIEventDesc = new clsUIMessages((ushort)eventCount, CatID, TYPENAME, (ushort)(800), "Event descriptions");
+			objUIEvent = new clsUIMessages(eventCount, CatID, TYPENAME, 600, "Events");
+			objUIEventDesc = new clsUIMessages(eventCount, CatID, TYPENAME, 800, "Event descriptions");
 			for(ushort i = 0; i < eventCount; i++)
 			{
 				objUIEvent.SetDefault(i, EventNames[i]);
 				objUIEventDesc.SetDefault(i, EventDescs[i]);
 			}
 
-			objUIMethod = new clsUIMessages(MethodCount, CatID, TYPENAME, (ushort)(1000), "Method");
-			objUIMethodDesc = new clsUIMessages(MethodCount, CatID, TYPENAME, (ushort)(1200), "Method descriptions");
+			objUIMethod = new clsUIMessages(MethodCount, CatID, TYPENAME, 1000, "Method");
+			objUIMethodDesc = new clsUIMessages(MethodCount, CatID, TYPENAME, 1200, "Method descriptions");
 			for(ushort i = 0; i < MethodCount; i++)
 			{
 				objUIMethod.SetDefault(i, objMethods[i].MethodName);

@@ -35,7 +35,7 @@ namespace EPdate
 		}
 		public PropDateType()
 		{
-			oValue = PropDateType.ToDateType(enumDateType.Day);
+			oValue = enumDateType.Day;
 		}
 		public PropDateType(object p)
 		{

@@ -40,7 +40,7 @@ namespace EPdate
 				enumDateType type = (enumDateType)v;
 				for(int i = 0; i < selects.Length; i++)
 				{
-					if(type == (enumDateType)(int)selects[i].Value)
+					if(type == (enumDateType)selects[i].Value)
 					{
 						sRt = selects[i].sName;
 						break;
@@ -86,7 +86,7 @@ namespace EPdate
 				enumDateType type = (enumDateType)x;
 				for(int i = 0; i < selects.Length; i++)
 				{
-					if((enumDateType)(int)selects[i].Value == type)
+					if((enumDateType)selects[i].Value == type)
 					{
 						bRt = true;
 						break;
@@ -104,7 +104,7 @@ namespace EPdate
 			enumDateType type = (enumDateType)(int)objProperty.getValue();
 			for(int i = 0; i < selects.Length; i++)
 			{
-				if((enumDateType)(int)selects[i].Value == type)
+				if((enumDateType)selects[i].Value == type)
 				{
 					return i;
 				}

@@ -105,14 +105,6 @@ namespace EPControl
 		}
 	}
 
-	public static class Helper
-	{
-		public static short I16(int n)
-		{
-			return (short)n;
-		}
-	}
-
 	public static class IconResource
 	{
 		/// <summary>
@@ -130,7 +122,6 @@ namespace EPControl
 	public class clsPerformerSerializer
 	{
 		private IPerformer performer;
-		public short VERSION;
 
 		public clsPerformerSerializer(IPerformer performer)
 		{
@@ -146,7 +137,6 @@ namespace EPControl
 		public void Load(SerializationInfo info, StreamingContext context)
 		{
 			IProperties props = (IProperties)performer;
-			VERSION = info.GetInt16("Version");
 			for(int i = 0; i < props.Count; i++)
 				props.GetDescObject(i).objProperty = (clsProperty)info.GetValue("P" + i, typeof(clsProperty));
 		}
