@@ -28,7 +28,7 @@ namespace EPdate
 		private const short ID_BindStart = 5;
 		private const short ID_BindEnd = 6;
 		private const short ID_TimeDiff = 7;
-		private const short ID_ShowMM = 8;
+		private const short ID_ShowMilliseconds = 8;
 		private const short ID_Days = 9;
 		private const short ID_Hours = 10;
 		private const short ID_Minutes = 11;
@@ -266,9 +266,9 @@ namespace EPdate
 					}
 				}
 			}
-			catch(System.Exception a)
+			catch(System.Exception ex)
 			{
-				EPControl.clsAppGlobals.NotifyException(this,a);
+				EPControl.clsAppGlobals.NotifyException(this,ex);
 			}
 		}
 		public int getEventCount()
@@ -421,8 +421,8 @@ namespace EPdate
 			PROPNames[ID_TimeDiff] = "TimeDiff";
 			PROPDescs[ID_TimeDiff] = "It is the value of DateStart - DateEnd, represented in Hours:Minutes:Sesonds.Milliseconds format. If ShowMilliseonds property is False then the '.Millisecons' part is not displayed.";
 
-			PROPNames[ID_ShowMM] = "ShowMilliseonds";
-			PROPDescs[ID_ShowMM] = "If this property is False then the milliseconds part is not displayed.";
+			PROPNames[ID_ShowMilliseconds] = "ShowMilliseonds";
+			PROPDescs[ID_ShowMilliseconds] = "If this property is False then the milliseconds part is not displayed.";
 
 			PROPNames[ID_Days] = "Days";
 			PROPDescs[ID_Days] = "The number of whole days as part of the Result.";
@@ -465,7 +465,7 @@ namespace EPdate
 			propDescs[ID_TimeDiff].bReadOnly = true;
 			propDescs[ID_TimeDiff].bRuntimeReadOnly = true;
 
-			propDescs[ID_ShowMM] = new EPControl.clsPropBoolDesc(ID_ShowMM,false,true);
+			propDescs[ID_ShowMilliseconds] = new EPControl.clsPropBoolDesc(ID_ShowMilliseconds,false,true);
 
 			propDescs[ID_Days] = new EPControl.clsPropertyDesc(ID_Days,false,0);
 			propDescs[ID_Days].bRuntimeReadOnly = true;
@@ -535,12 +535,12 @@ namespace EPdate
 							System.DateTime dtStart = clsProperty.ToDateTime(propDescs[ID_DateStart].objProperty.getCoreValue());
 							System.DateTime dtEnd = clsProperty.ToDateTime(propDescs[ID_DateEnd].objProperty.getCoreValue());
 
-							enumDateType dt = PropDateType.ToDateType(propDescs[ID_DiffType].objProperty.getCoreValue());
+							enumDateType type = PropDateType.ToDateType(propDescs[ID_DiffType].objProperty.getCoreValue());
 
 							double nResult = 0;
 							double nStart, nEnd;
 							System.TimeSpan ts;
-							switch(dt)
+							switch(type)
 							{
 								case enumDateType.Year:
 									// Year mode approximates each date as year plus Month/12 plus
@@ -617,7 +617,7 @@ namespace EPdate
 							sb.Append(ts.Seconds.ToString());
 							// Milliseconds are also unpadded, so 7 ms shows as ".7". The
 							// ShowMilliseonds value decides whether the part is added at all.
-							if(clsProperty.ToBool(propDescs[ID_ShowMM].objProperty.getCoreValue()))
+							if(clsProperty.ToBool(propDescs[ID_ShowMilliseconds].objProperty.getCoreValue()))
 							{
 								sb.Append(".");
 								sb.Append(ts.Milliseconds.ToString());
